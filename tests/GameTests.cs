@@ -109,6 +109,7 @@ public class GameTests
         Assert.Contains("sounds: WeaponTake", output);
         Assert.True(weapon.transform.parent == Player && !weapon.GetComponent<SphereCollider>().enabled);
         Assert.Equal("PlayerPistol", Player.GetChild(0).GetChild(3).GetComponent<SpriteRenderer>().sprite.name);
+        Assert.False(Take(true).transform.parent);
         var stuff = Player.GetComponent<StuffPlayer>();
         Run("1 Mouse1 mouse 700 300");
         Assert.True(stuff.IsThrowWeapon() && !weapon.transform.parent && !stuff.Weapon);
@@ -134,6 +135,7 @@ public class GameTests
         Run("60");
         Assert.False(gun.IsTryToShoot());
         Object.Destroy(bullet.gameObject);
+        Run("1 Mouse1");
         Take(true);
         Run("1 Mouse0");
         Assert.Equal(1, Bullets(1));
@@ -163,22 +165,21 @@ public class GameTests
         Assert.Equal(180, enemy.eulerAngles.y, 1);
         Run("20");
         Assert.True(enemy.position.z < 6 && enemy.eulerAngles.y < 1);
-        Place(3.5f, 10);
-        Assert.Equal(0, Bullets(2));
+        Place(3.5f, 4);
         Run("1");
-        Assert.True(Bullets(2) == 1 && Enemy1.position.z > 7);
+        Assert.True(Bullets(2) == 1 && Enemy1.position.z < 7);
     }
 
     [Fact]
-    public void AnEnemySeesNorthWithinFiveSouthWithinTwoAndAHalfAndHearsShotsAndThrowsWithinFive()
+    public void AnEnemySeesAheadWithinFiveBehindWithinTwoAndAHalfAndHearsShotsAndThrowsWithinFive()
     {
-        Assert.True(Detects(1, 4.8f));
-        Assert.False(Detects(1, 5.2f));
-        Assert.True(Detects(0.5f, -2.4f));
-        Assert.False(Detects(0.5f, -2.6f));
-        Assert.True(Detects(0.5f, -4.5f, "1 Mouse0 mouse 400 100"));
-        Assert.False(Detects(0.5f, -5.5f, "1 Mouse0 mouse 400 100"));
-        Assert.True(Detects(0.5f, -4.5f, "1 Mouse1 mouse 400 100"));
+        Assert.True(Detects(1, -4.8f));
+        Assert.False(Detects(1, -5.2f));
+        Assert.True(Detects(0.5f, 2.4f));
+        Assert.False(Detects(0.5f, 2.6f));
+        Assert.True(Detects(0.5f, 4.5f, "1 Mouse0 mouse 400 100"));
+        Assert.False(Detects(0.5f, 5.5f, "1 Mouse0 mouse 400 100"));
+        Assert.True(Detects(0.5f, 4.5f, "1 Mouse1 mouse 400 100"));
     }
 
     [Fact]
@@ -198,8 +199,9 @@ public class GameTests
         Play();
         Take(false);
         Place(3, 1.5f);
-        Assert.Matches("sounds: .*Hit.*Death", Run("30 Mouse0 mouse 400 500"));
-        Assert.False(Find("Enemy1"));
+        Run("1 Mouse0 mouse 400 500");
+        Assert.Matches("sounds: .*Hit.*Death", Run("30"));
+        Assert.True(!Find("Enemy1") && Bullets(1) == 0);
         var enemy = Find("Enemy2").transform.position;
         Place(enemy.x + 0.3f, enemy.z - 2);
         Run("10");

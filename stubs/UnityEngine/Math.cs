@@ -29,7 +29,7 @@ public struct Quaternion
     public static Quaternion identity => new(N.Quaternion.Identity);
     public static Quaternion operator *(Quaternion a, Quaternion b) => new(a.q * b.q);
     public static Vector3 operator *(Quaternion a, Vector3 v) => N.Vector3.Transform(v, a.q);
-    internal static Quaternion Inverse(Quaternion a) => new(N.Quaternion.Inverse(a.q));
+    public static Quaternion Inverse(Quaternion a) => new(N.Quaternion.Inverse(a.q));
     internal static Quaternion Euler(Vector3 e) =>
         new(N.Quaternion.CreateFromYawPitchRoll(e.y / Mathf.Rad2Deg, e.x / Mathf.Rad2Deg, e.z / Mathf.Rad2Deg));
 

@@ -20,7 +20,7 @@ public class BulletScript : MonoBehaviour
 
             GameObject.Find("Player").GetComponent<StuffPlayer>().Play();
         }
-        else if (!(collision.transform.tag == "Enemy") || User != 2 || (collision.transform.tag == "Player" && User == 1))
+        if (!(collision.transform.tag == "Enemy") || User != 2 || (collision.transform.tag == "Player" && User == 1))
         {
             Destroy(this.gameObject);
         }

@@ -80,7 +80,7 @@ public class EnemyIA : MonoBehaviour
     }
     bool SeeForward(Quaternion rotation)
     {
-        if (((rotation.eulerAngles.y > 0 && rotation.eulerAngles.y < 90) ||
+        if (((rotation.eulerAngles.y >= 0 && rotation.eulerAngles.y < 90) ||
            (rotation.eulerAngles.y < 360 && rotation.eulerAngles.y > 270)) &&
            Vector3.Distance(transform.position, player.transform.position) <= 5)
         {
@@ -106,7 +106,7 @@ public class EnemyIA : MonoBehaviour
     void NewCollider()
     {
         Vector3 targetDir = player.transform.position - transform.position;
-        Quaternion rotation = Quaternion.LookRotation(targetDir);
+        Quaternion rotation = Quaternion.LookRotation(Quaternion.Inverse(transform.rotation) * targetDir);
 
         if (SeeForward(rotation) || SeeBackward(rotation) || HearBullet())
         {

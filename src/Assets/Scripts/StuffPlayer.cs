@@ -17,7 +17,7 @@ public class StuffPlayer : MonoBehaviour
         void OnTriggerStay(Collider other)
         {
 
-            if (other.tag == "Weapon" && Input.GetKey(KeyCode.E))
+            if (other.tag == "Weapon" && Input.GetKey(KeyCode.E) && !Weapon)
             {
                 Weapon = other.gameObject;
                 Weapon.transform.GetChild(0).GetComponent<SpriteRenderer>().enabled = false;
