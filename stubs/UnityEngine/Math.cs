@@ -57,7 +57,7 @@ public struct Quaternion
 
 public static class Mathf
 {
-    internal const float Rad2Deg = 180 / MathF.PI;
+    public const float Rad2Deg = 180 / MathF.PI;
     public static float Sin(float f) => MathF.Sin(f);
     public static float Cos(float f) => MathF.Cos(f);
 }

@@ -62,7 +62,7 @@ public class ConfLevel : MonoBehaviour
             oW.GetComponent<SphereCollider>().enabled = false;
             oW.transform.parent.GetChild(0).GetChild(3).GetComponent<SpriteRenderer>().sprite = spritesWeapon[int.Parse(oW.gameObject.name.Substring(0, 2)) - 1];
 
-            oW.GetComponent<Weapon>().ContructSpawner(new Vector3(-Mathf.Sin(enemies[i].transform.eulerAngles.y / 57.295776f) * -1.2f, 0, -Mathf.Cos(enemies[i].transform.eulerAngles.y / 57.295776f) * -1.2f));
+            oW.GetComponent<Weapon>().ContructSpawner(new Vector3(-Mathf.Sin(enemies[i].transform.eulerAngles.y / Mathf.Rad2Deg) * -1.2f, 0, -Mathf.Cos(enemies[i].transform.eulerAngles.y / Mathf.Rad2Deg) * -1.2f));
 
         }
         SkinCharacter(player);

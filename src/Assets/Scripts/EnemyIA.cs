@@ -53,7 +53,7 @@ public class EnemyIA : MonoBehaviour
                 Temp.transform.Rotate(90, 0, -Weapon.GetComponent<Weapon>().RotateBullet);
                 Rib = Temp.GetComponent<Rigidbody>();
                 Temp.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = Weapon.GetComponent<Weapon>().SpriteBullet;
-                Vector3 bullet = new Vector3(-Mathf.Sin(transform.eulerAngles.y / 57.295776f) * Weapon.GetComponent<Weapon>().BulletSpeed, 0, -Mathf.Cos(transform.eulerAngles.y / 57.295776f) * Weapon.GetComponent<Weapon>().BulletSpeed);
+                Vector3 bullet = new Vector3(-Mathf.Sin(transform.eulerAngles.y / Mathf.Rad2Deg) * Weapon.GetComponent<Weapon>().BulletSpeed, 0, -Mathf.Cos(transform.eulerAngles.y / Mathf.Rad2Deg) * Weapon.GetComponent<Weapon>().BulletSpeed);
                 Rib.AddForce(-bullet);
                 MyTime = Time.time + Weapon.GetComponent<Weapon>().Delay;
             }

@@ -25,7 +25,7 @@ public class StuffPlayer : MonoBehaviour
                 Weapon.GetComponent<SphereCollider>().enabled = false;
                 gameObject.transform.GetChild(0).GetChild(3).GetComponent<SpriteRenderer>().sprite = Bodies[int.Parse(other.name.Substring(0, 2)) - 1];
                 Weapon.transform.parent = transform;
-                Weapon.GetComponent<Weapon>().ContructSpawner(new Vector3(-Mathf.Sin(transform.eulerAngles.y / 57.295776f) * 1.2f, 0, -Mathf.Cos(transform.eulerAngles.y / 57.295776f) * 1.2f));
+                Weapon.GetComponent<Weapon>().ContructSpawner(new Vector3(-Mathf.Sin(transform.eulerAngles.y / Mathf.Rad2Deg) * 1.2f, 0, -Mathf.Cos(transform.eulerAngles.y / Mathf.Rad2Deg) * 1.2f));
 
         }
 
@@ -54,7 +54,7 @@ public class StuffPlayer : MonoBehaviour
             gameObject.transform.GetChild(0).GetChild(3).GetComponent<SpriteRenderer>().sprite = null;
             Weapon.transform.position = transform.position;
             rb = Weapon.GetComponent<Rigidbody>();
-            rb.AddForce(new Vector3(-Mathf.Sin(transform.eulerAngles.y / 57.295776f) * 800, 0, -Mathf.Cos(transform.eulerAngles.y / 57.295776f) * 800));
+            rb.AddForce(new Vector3(-Mathf.Sin(transform.eulerAngles.y / Mathf.Rad2Deg) * 800, 0, -Mathf.Cos(transform.eulerAngles.y / Mathf.Rad2Deg) * 800));
             Weapon = null;
         }
         

@@ -69,7 +69,7 @@ public class Weapon : MonoBehaviour
                     Clone.transform.Rotate(90, 0, -RotateBullet);
                     Rb = Clone.GetComponent<Rigidbody>();
                     Clone.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = SpriteBullet;
-                    Vector3 bullet = new Vector3(-Mathf.Sin(transform.parent.transform.eulerAngles.y / 57.295776f) * BulletSpeed, 0, -Mathf.Cos(transform.parent.transform.eulerAngles.y / 57.295776f) * BulletSpeed);
+                    Vector3 bullet = new Vector3(-Mathf.Sin(transform.parent.transform.eulerAngles.y / Mathf.Rad2Deg) * BulletSpeed, 0, -Mathf.Cos(transform.parent.transform.eulerAngles.y / Mathf.Rad2Deg) * BulletSpeed);
                     Rb.AddForce(bullet);
                 }
 
