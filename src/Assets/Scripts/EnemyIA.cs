@@ -65,7 +65,7 @@ public class EnemyIA : MonoBehaviour
     void Update()
     {
         if (player != null)
-            NewCollider();
+            DetectPlayer();
         if (isPartrolling)
         {
             if (!isDetectingPlayer)
@@ -103,7 +103,7 @@ public class EnemyIA : MonoBehaviour
         return (Vector3.Distance(transform.position, player.transform.position) <= 5 && 
             (scriptStuffPlayer.IsThrowWeapon() || (PlayerWeapon != null && PlayerWeapon.IsTryToShoot())));
     }
-    void NewCollider()
+    void DetectPlayer()
     {
         Vector3 targetDir = player.transform.position - transform.position;
         Quaternion rotation = Quaternion.LookRotation(Quaternion.Inverse(transform.rotation) * targetDir);
