@@ -42,8 +42,7 @@ public class ConfLevel : MonoBehaviour
     void SpawnRandom(GameObject spawn)
     {
         int randomweapon = Random.Range(0, weapon.Length);
-        GameObject w;
-        w = Instantiate(weapon[randomweapon], spawn.transform.position, spawn.transform.rotation);
+        Instantiate(weapon[randomweapon], spawn.transform.position, spawn.transform.rotation);
     }
     void Awake()
     {
